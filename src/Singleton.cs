@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Gives the live T of the scene, or a new GameObject holding one when the scene has none.
+/// </summary>
+public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
+{
+	static T instance;
+
+	public static T Instance {
+		get {
+			if (instance == null) {
+				instance = FindObjectOfType<T> ();
+			}
+			if (instance == null) {
+				instance = new GameObject (typeof(T).Name).AddComponent<T> ();
+			}
+			return instance;
+		}
+	}
+}
