@@ -207,6 +207,8 @@ public class SceneController : MonoBehaviour
 	}
 	
 	void GameComplete(){
+		isGameCompleted = true;
+		LevelClearWindow ();
 	}
 
 	void move2NextDest(){
@@ -219,7 +221,7 @@ public class SceneController : MonoBehaviour
 		enemyRPG_counter = 0;
 		heli_counter = 0;
 		tank_counter = 0;
-
+		truck_counter = 0;
 		
 		for (int i = 0; i < enemyAK47_limit; i++) {
 			StartCoroutine (g_Ak47_terrorist ());
@@ -235,6 +237,10 @@ public class SceneController : MonoBehaviour
 		
 		for (int i = 0; i < tank_limit; i++) {
 			StartCoroutine (g_Tank ());
+		}
+
+		for (int i = 0; i < truck_limit; i++) {
+			StartCoroutine (g_truck ());
 		}
 
 		fakeCounter = 0;
@@ -465,6 +471,7 @@ public class SceneController : MonoBehaviour
 		currentpanel.transform.localPosition = new Vector3(0,0,0);
 		currentpanel.transform.localScale = new Vector3(1,1,1);
 		GameController.Instance.sounds.gameSEndSound();
+		googleAnalytics = FindObjectOfType<GoogleAnalyticsV4> ();
 		if (googleAnalytics != null) {
 			
 			googleAnalytics.LogEvent(new EventHitBuilder()
