@@ -357,6 +357,6 @@ namespace UnityEngine.UI
 	public class Image : Behaviour
 	{
 		public float fillAmount = 1;
-		public Color color;
+		public Color color = new Color(1, 1, 1, 1);
 	}
 }
