@@ -176,10 +176,9 @@ public class BattleTests
 	[Fact]
 	public void CheckpointAlertMakesTheStaticEnemiesFireAndDetachesThem()
 	{
-		GameObject[] alerted = soldiers;
 		scene.alertCheckPost();
 		Engine.Run(2.2f);
-		Assert.All(alerted, s => Assert.Null(s.transform.parent));
+		Assert.All(soldiers, s => Assert.Null(s.transform.parent));
 		Assert.Equal(90, health.animal_health);
 	}
 
