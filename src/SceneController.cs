@@ -184,11 +184,11 @@ public class SceneController : MonoBehaviour
 				
 			// The area ends only when the kill total is reached and every wave has spawned. With
 			// waves off both totals are 0, so the first kill that meets the threshold ends it.
-			if (enemyKilled >= total_enemies && wave_counter >= totalWaves) {
+			if (enemyKilled >= total_enemies && wave_counter >= totalWaves && !isGameCompleted) {
 				Debug.Log("I AM HERE");
-				current_world += 1;
 				
-				if (current_world < totalLevel_iteration) {
+				if (current_world + 1 < totalLevel_iteration) {
+					current_world += 1;
 					setworld_Parameters (current_world);
 					// setworld_Parameters resets the other counters but not wave_counter, so it is
 					// cleared here.
@@ -196,7 +196,9 @@ public class SceneController : MonoBehaviour
 					Invoke ("move2NextDest", 4);
 					
 				} else {
-					// On the last area the camera moves at 3 s and GameComplete runs at 5 s.
+					// The last area stays current and the game is complete, so later kills end
+					// nothing; the camera moves at 3 s and GameComplete runs at 5 s.
+					isGameCompleted = true;
 					// Invoke finds methods by name string, so renaming either method silently
 					// stops the call.
 					Invoke("move2NextDest",3);

@@ -94,8 +94,13 @@ public class BattleTests
 				Kill(10);
 				Engine.Run(1);
 			}
-			Engine.Run(18);
+			battle.modes.GenerateEnemy(1);
+			Engine.Run(3.5f);
+			Kill(10);
+			Engine.Run(20);
 		});
+		Assert.Empty(Battle.Enemies());
+		Assert.Equal(scene.ref_currentLevel.ref_level_Iterations[1].ref_petroling[0].position, scene.generatePetrolingPos());
 		Assert.True(scene.isGameCompleted);
 		Assert.Equal(scene.selectedPath.waypoints[1].position, battle.player.transform.position);
 		Assert.False(scene.ref_objects[0].activeSelf);
