@@ -209,7 +209,6 @@ public class SceneController : MonoBehaviour
 	}
 	
 	void GameComplete(){
-		isGameCompleted = true;
 		LevelClearWindow ();
 	}
 
