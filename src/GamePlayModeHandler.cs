@@ -291,30 +291,24 @@ public class GamePlayModeHandler : MonoBehaviour
 			this.enemyLimit = 0;
 		}
 		this.wave_canGenerate = false;
-		int num = this.total_enemiesLimit[this.temp_CurrentLevel];
-		print("Total enemis are" + num);
+		int total_enemies = this.total_enemiesLimit[this.temp_CurrentLevel];
+		print("Total enemis are" + total_enemies);
 		// The limit is the enemies already alive plus this wave's attempts, e.g. 3 alive + 6 = 9.
 		this.enemyLimit = GameObject.FindGameObjectsWithTag("Enemy").Length;
-		this.enemyLimit += num;
+		this.enemyLimit += total_enemies;
 		this.wave_counter++;
-		print(string.Concat(new object[]
-		{
-			"current WAVE counter iS ",
-			this.wave_counter,
-			" total waves are ",
-			this.waves_limit[this.temp_CurrentLevel]
-		}));
+		print("current WAVE counter iS " + this.wave_counter + " total waves are " + this.waves_limit[this.temp_CurrentLevel]);
 		// The final wave is flagged here but still spawns below.
 		if (this.wave_counter >= this.waves_limit[this.temp_CurrentLevel])
 		{
 			this.enemyWaves_completed = true;
 			print("All waves are completed");
 		}
-		for (int i = 1; i <= num; i++)
+		for (int i = 1; i <= total_enemies; i++)
 		{
 			// The counters are reset while still inside this call. Every coroutine waits 3 s
 			// first, so none has counted yet, and each wave starts from zero.
-			if (i == num)
+			if (i == total_enemies)
 			{
 				this.wave_canGenerate = true;
 				this.bazuka_counter = 0;
