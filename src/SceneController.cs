@@ -97,7 +97,7 @@ public class SceneController : MonoBehaviour
 
 		generate_after = ref_currentLevel.ref_level_Iterations [current_world].generate_After;
 
-		isWaveAvailable = ref_currentLevel.ref_level_Iterations [current_world].isWave ? true : false;
+		isWaveAvailable = ref_currentLevel.ref_level_Iterations [current_world].isWave;
 		totalWaves = isWaveAvailable ? ref_currentLevel.ref_level_Iterations [current_world].total_wave : 0;
 		// With waves on, the area total is the static enemies plus every per-wave limit times the
 		// wave count, e.g. 3 static, limits 2+1+0+0+1 and 2 waves give 3 + 4*2 = 11. With waves
@@ -316,8 +316,7 @@ public class SceneController : MonoBehaviour
 		if (heli_counter < heli_limit) {
 			heli_counter += 1;
 			Transform instPos = ref_currentLevel.ref_level_Iterations[current_world].ref_instPos [UnityEngine.Random.Range (0, ref_currentLevel.ref_level_Iterations[current_world].ref_instPos.Length)];
-			Vector3 pos = new Vector3 (instPos.position.x,instPos.position.y,instPos.position.z);
-			GameObject s = Instantiate (ref_heli, pos, transform.rotation) as GameObject;
+			GameObject s = Instantiate (ref_heli, instPos.position, transform.rotation) as GameObject;
 			yield return new WaitForSeconds (0.2f);
 			s.GetComponent<EnemyHealth>().alertSelf();
 		}
@@ -375,10 +374,10 @@ public class SceneController : MonoBehaviour
 				if (s.GetComponent<EnemyBehavior> ().isStatic) {
 					s.GetComponent<EnemyBehavior>().forward_Fire();
 					// Once detached from their parent, they no longer move or deactivate with it.
-					s.transform.gameObject.transform.parent=null;
+					s.transform.parent=null;
 				} else {
 					s.GetComponent<EnemyHealth>().alertSelf();
-					s.transform.gameObject.transform.parent=null;
+					s.transform.parent=null;
 			
 				}
 			}
