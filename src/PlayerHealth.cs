@@ -60,7 +60,7 @@ public class PlayerHealth : MonoBehaviour
 	}
 
 
-	public void DamagePlayer (float damaghValue, bool via_tank)
+	public void DamagePlayer (float damageValue, bool via_tank)
 	{
 		// Armor takes the whole hit, and leftover damage never reaches health; health is only hit
 		// once armor is inactive.
@@ -68,20 +68,20 @@ public class PlayerHealth : MonoBehaviour
 		{
 			if (via_tank)
 			{
-				// Tank damage to a character is a fixed 20, ignoring damaghValue.
+				// Tank damage to a character is a fixed 20, ignoring damageValue.
 				if (selectedType.Equals(enemyType.character))
 				{
 					armorhealth = armorhealth - 20;
 				}
 				else if (selectedType.Equals(enemyType.tank))
 				{
-					armorhealth = armorhealth - damaghValue;
+					armorhealth = armorhealth - damageValue;
 				}
 
 			}
 			else // if direct attack
 			{
-				armorhealth = armorhealth - damaghValue;
+				armorhealth = armorhealth - damageValue;
 			}
 			
 			// Armor 35 gives a fill of 0.35.
@@ -117,13 +117,13 @@ public class PlayerHealth : MonoBehaviour
 				}
 				else if (selectedType.Equals(enemyType.tank))
 				{
-					animal_health = animal_health - damaghValue;
+					animal_health = animal_health - damageValue;
 				}
 				
 			}
 			else // if direct attack
 			{
-				animal_health = animal_health - damaghValue;
+				animal_health = animal_health - damageValue;
 			}
 			
 			slider.fillAmount = animal_health / 100;

@@ -27,7 +27,7 @@ public class SceneController : MonoBehaviour
 	int current_world;
 	int totalLevel_iteration;
 
-	int fakeCounter = 0;
+	int killsSinceWave = 0;
 
 	int enemyKilled = 0;
 	public int tempKilled = 0;
@@ -82,7 +82,7 @@ public class SceneController : MonoBehaviour
 	public bool canZoom;
 
 	GoogleAnalyticsV4 googleAnalytics;
-	int pos=0;
+	int heliPos=0;
 
 	void setworld_Parameters(int current_world){
 		enemyKilled = 0;
@@ -103,7 +103,7 @@ public class SceneController : MonoBehaviour
 		// wave count, e.g. 3 static, limits 2+1+0+0+1 and 2 waves give 3 + 4*2 = 11. With waves
 		// off it is 0.
 		total_enemies = isWaveAvailable ? total_staticEnemies + (tank_limit + heli_limit + truck_limit + enemyAK47_limit + enemyRPG_limit) * ref_currentLevel.ref_level_Iterations [current_world].total_wave : 0	; 
-		fakeCounter = 0;	
+		killsSinceWave = 0;	
 		pet_index = 0;
 		hiding_index = 0;
 		tankDest_index = 0;
@@ -123,7 +123,7 @@ public class SceneController : MonoBehaviour
 		// GameController.
 		ref_currentLevel = isMock? ref_missions[missionNO].ref_levels[levelNO]: ref_missions[selectedMission].ref_levels[selectedLevel];
 		ref_currentLevel.gameObject.SetActive (true);
-		selectedPath = genratePath (ref_currentLevel.ref_paths);
+		selectedPath = generatePath (ref_currentLevel.ref_paths);
 		totalLevel_iteration = ref_currentLevel.ref_level_Iterations.Length;
 		setworld_Parameters (current_world);
 	}
@@ -170,12 +170,12 @@ public class SceneController : MonoBehaviour
 	}
 
 	public void EnemyKilled(){
-		fakeCounter += 1;
+		killsSinceWave += 1;
 		enemyKilled += 1;
 		tempKilled += 1;
-		// fakeCounter counts kills since the last wave. The threshold comes from generate_after,
-		// so that array must hold at least one entry or this indexing throws.
-		if (fakeCounter >= generate_after [gen_counter])
+		// The threshold comes from generate_after, so that array must hold at least one entry or
+		// this indexing throws.
+		if (killsSinceWave >= generate_after [gen_counter])
 		{ 
 			if(isWaveAvailable && wave_counter < totalWaves){
 				Debug.Log("I AM GENERATING WAVE");
@@ -244,7 +244,7 @@ public class SceneController : MonoBehaviour
 			StartCoroutine (g_truck ());
 		}
 
-		fakeCounter = 0;
+		killsSinceWave = 0;
 		wave_counter += 1;
 		gen_counter += 1;
 		// Holds gen_counter on the last threshold, so any waves beyond the array's length reuse
@@ -254,7 +254,7 @@ public class SceneController : MonoBehaviour
 		}
 	}
 
-	PathManager genratePath(PathManager[] ref_paths){
+	PathManager generatePath(PathManager[] ref_paths){
 		
 		// Random.Range with ints excludes the upper bound, so every path can be picked. An empty
 		// array throws.
@@ -304,11 +304,11 @@ public class SceneController : MonoBehaviour
 
 	public int heliPosNO(){
 		// Cycles through 1 to 5 and never returns 0, e.g. successive calls give 1,2,3,4,5,1.
-		pos++;
-		if (pos >= 6) {
-			pos = 1;		
+		heliPos++;
+		if (heliPos >= 6) {
+			heliPos = 1;		
 		}
-		return pos;
+		return heliPos;
 	}
 
 	IEnumerator g_heli(){
@@ -367,8 +367,8 @@ public class SceneController : MonoBehaviour
 	}
 
 	void AlertStaticEnemies(){
-		GameObject[] staticEnemeis = ref_currentLevel.ref_level_Iterations [current_world].ref_staticEnemies;
-		foreach (var s in staticEnemeis) {
+		GameObject[] staticEnemies = ref_currentLevel.ref_level_Iterations [current_world].ref_staticEnemies;
+		foreach (var s in staticEnemies) {
 			// Destroyed enemies compare equal to null in Unity and are skipped.
 			if (s != null) {
 				if (s.GetComponent<EnemyBehavior> ().isStatic) {
